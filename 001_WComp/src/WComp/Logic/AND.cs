@@ -1,0 +1,84 @@
+namespace WComp.Logic
+{
+  [WComp.Beans.BeanAttribute]
+  public class AND
+  {
+    public AND()
+    {
+      // Only the first nb_in inputs are combined; In3 to In6 are ignored while nb_in stays 2.
+      nb_in = 2;
+      // Ten slots, but only six inputs exist; nb_input above 10 throws in the loop.
+      states = new bool[10];
+    }
+    
+    public event BoolValueEventHandler ComposedAND;
+    
+    public int nb_input
+    {
+      get { return nb_in; }
+      set { nb_in = value; }
+    }
+    
+    public void In1(bool inp)
+    {
+      states[0]=inp;
+      CheckAndFireBool();
+    }
+    
+    public void In2(bool inp)
+    {
+      states[1]=inp;
+      CheckAndFireBool();
+    }
+
+    public void In3(bool inp)
+    {
+      states[2]=inp;
+      CheckAndFireBool();
+    }
+
+    public void In4(bool inp)
+    {
+      states[3]=inp;
+      CheckAndFireBool();
+    }
+
+    public void In5(bool inp)
+    {
+      states[4]=inp;
+      CheckAndFireBool();
+    }
+
+    public void In6(bool inp)
+    {
+      states[5]=inp;
+      CheckAndFireBool();
+    }
+    
+/// <summary>
+/// Fires on every input change, even when the result is unchanged. With nb_in of 0 the loop never
+/// runs and the result is true.
+/// </summary>
+private void CheckAndFireBool()
+{
+  bool result = true;
+  
+  for(int i=0; i<nb_in ; i++)
+  {
+    if(!states[i])
+    {
+      result = false;
+      break;
+    }
+  }
+  
+  if(ComposedAND!=null)
+    ComposedAND(result);
+
+}
+    
+    private int nb_in;
+
+    private bool[] states;
+}
+}
