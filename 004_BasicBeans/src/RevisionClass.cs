@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 using WComp.Beans;
-using WComp.Beans.Forms;
-using WComp.Beans.Layouts;
 
 #region RevisionClass
 /// <summary>

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using WComp.Beans;
-using WComp.Beans.Forms;
-using WComp.Beans.Layouts;
 
 
 namespace WComp.BasicBeans

@@ -155,7 +155,7 @@ namespace WComp.EventedBeans
 			// GetCallingAssembly is the assembly that called this constructor, so icons are looked
 			// up in an "icons" folder beside that dll rather than beside this one.
 			string path = System.Reflection.Assembly.GetCallingAssembly().Location;
-			string dirPath = System.IO.Path.GetDirectoryName(path) + "\\icons\\";
+			string dirPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(path), "icons") + System.IO.Path.DirectorySeparatorChar;
 			string filePath = "";
 			label = this.GetType().FullName;
 			
