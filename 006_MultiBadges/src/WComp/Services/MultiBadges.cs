@@ -158,6 +158,7 @@ namespace WComp.Services
 				//Récupère le temps courant en s. depuis 1/01/1970
 				TimeSpan ts = DateTime.UtcNow - new DateTime(1970, 1, 1);
 				int curTime = (int)ts.TotalSeconds;
+				bool changed = false;
 				
 				for(int i=1; i<256; i++ )
 				{
@@ -166,6 +167,7 @@ namespace WComp.Services
 					{
 						badge[i]=false; 
 						removeIdTime(i);
+						changed = true;
 					}
 					//on ajoute une id si le temps n'est pas écoulé et 
 					//si l'id n'a pas déjà été ajouté
@@ -173,7 +175,19 @@ namespace WComp.Services
 					{
 						badge[i]=true; 
 						addIdTime(i);
+						changed = true;
 					}
+				}
+
+				//ressources des badges présents, par ordre d'arrivée
+				if(changed)
+				{
+					data.Clear();
+					for(int j=0; j<posLastIdTime; j++)
+						data.AddRange(global::MultiBadges.XPathNav.SearchXPathNavigator(id_time[j].ToString()));
+					tmpAff = (String[])data.ToArray(typeof(String));
+					FireRessourceTabEvent(tmpAff);
+					FireBadgeIdByTimeTabEvent(id_time);
 				}
 
 				//rafraîchit
@@ -242,7 +256,7 @@ namespace WComp.Services
 
 		protected void FireBadgeIdByTimeTabEvent( int[] id_time )
 		{
-			if( id_time != null )
+			if( id_by_time != null )
 			{
 				id_by_time( id_time );
 			}
@@ -253,7 +267,10 @@ namespace WComp.Services
 		
 		protected void FireRessourceTabEvent( String [] ressources )
 		{
-			ress( ressources );
+			if( ress != null )
+			{
+				ress( ressources );
+			}
 		}
 
 		

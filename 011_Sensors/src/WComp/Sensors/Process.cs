@@ -41,6 +41,27 @@ namespace WComp.Sensors
                 }
             }
         }
+
+        /// <summary>
+        /// The name of every process, in the order WMI enumerates them.
+        /// </summary>
+        public string[] getAllNames()
+        {
+            ArrayList myArrayList = WMI.GetInstance().execQueryArray("Win32_Process", "Name");
+            if (myArrayList == null)
+            {
+                return null;
+            }
+            string[] allNames = (string[])myArrayList.ToArray(typeof(string));
+
+            //Fire event
+            if (All_Names != null)
+            {
+                All_Names(allNames);
+            }
+
+            return allNames;
+        }
         #endregion
 
         #region AllPIDs
