@@ -69,23 +69,20 @@ public class ServicesTests
 		Badges badges = new Badges();
 		badges.XMLFile = circuit;
 		badges.Interval = 1;
-		List<string> ress = new List<string>();
-		int[] ids = null;
-		badges.ress += delegate(string[] r) { lock (ress) ress.Add(string.Join(" ", r)); };
-		badges.id_by_time += delegate(int[] id_time) { ids = id_time; };
+		List<string> log = new List<string>();
+		badges.ress += delegate(string[] r) { lock (log) log.Add(string.Join(" ", r)); };
+		badges.id_by_time += delegate(int[] id_time) { lock (log) log.Add("ids " + id_time[0] + " " + id_time[1]); };
+		Func<string[], bool> logged = delegate(string[] lines) { lock (log) return Array.TrueForAll(lines, log.Contains); };
 		badges.Init();
 		try
 		{
 			badges.set_LastSeen(3);
-			Assert.True(WaitFor(delegate { lock (ress) return ress.Contains("img three.jpg text three.txt"); }, 2000));
+			Assert.True(WaitFor(delegate { return logged(new[] { "img three.jpg text three.txt", "ids 3 -1" }); }, 2000));
 			Assert.Equal(new[] { "img", "three.jpg", "text", "three.txt" }, badges.tmp);
-			Assert.Equal(3, ids[0]);
 			badges.set_LastSeen(5);
-			Assert.True(WaitFor(delegate { lock (ress) return ress.Contains("img three.jpg text three.txt img five.jpg"); }, 2000));
-			Assert.Equal(new[] { 3, 5 }, new[] { ids[0], ids[1] });
+			Assert.True(WaitFor(delegate { return logged(new[] { "img three.jpg text three.txt img five.jpg", "ids 3 5" }); }, 2000));
 			// only 5 is seen from now on: 3 leaves
-			Assert.True(WaitFor(delegate { badges.set_LastSeen(5); lock (ress) return ress.Contains("img five.jpg"); }, 5000));
-			Assert.Equal(5, ids[0]);
+			Assert.True(WaitFor(delegate { badges.set_LastSeen(5); return logged(new[] { "img five.jpg", "ids 5 -1" }); }, 5000));
 		}
 		finally
 		{
@@ -165,7 +162,7 @@ public class ServicesTests
 			Thread.Sleep(600);
 			count.IncomingMeasure(800);
 			Assert.Equal(new[] { 1 }, passages);
-			Thread.Sleep(1800);
+			Thread.Sleep(2000);
 			count.IncomingMeasure("469");
 			Assert.Equal(new[] { 1, 2 }, passages);
 		}

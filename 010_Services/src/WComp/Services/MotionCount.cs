@@ -55,7 +55,6 @@ namespace WComp.Services {
         run = false;
         // Interrupt wakes the worker from its sleep so the loop sees run cleared.
         t.Interrupt();
-        t.Abort();
         t.Join();
       }
     }
