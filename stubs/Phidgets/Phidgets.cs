@@ -149,15 +149,23 @@ namespace Phidgets
             {
                 Boards.opened.Add(this);
                 foreach (Phidget board in Boards.attached)
-                {
-                    if (SerialNumber == 0 && board.Type == "PhidgetRFID" && Boards.Find(board.SerialNumber, typeof(RFID)) == null)
-                        Bind(board);
-                }
+                    TryBind(board);
             }
         }
 
-        internal void Bind(Phidget board)
+        /// <summary>
+        /// Binds to the board when this RFID is not bound yet and the board is a reader that no
+        /// other RFID holds.
+        /// </summary>
+        internal void TryBind(Phidget board)
         {
+            if (SerialNumber != 0 || board.Type != "PhidgetRFID")
+                return;
+            foreach (Phidget p in Boards.opened)
+            {
+                if (p is RFID && p.SerialNumber == board.SerialNumber)
+                    return;
+            }
             SerialNumber = board.SerialNumber;
             Type = board.Type;
             if (Attach != null)
@@ -189,19 +197,6 @@ namespace Phidgets
             device.SerialNumber = board.SerialNumber;
             device.Type = board.Type;
             return device;
-        }
-
-        /// <summary>
-        /// The first object of that type bound to the serial number, or null.
-        /// </summary>
-        internal static Phidget Find(int serial, Type type)
-        {
-            foreach (Phidget p in opened)
-            {
-                if (p.SerialNumber == serial && type.IsInstanceOfType(p))
-                    return p;
-            }
-            return null;
         }
 
         /// <summary>
@@ -241,8 +236,8 @@ namespace Phidgets
                 m.FireAttach(board);
             foreach (Phidget p in opened.ToArray())
             {
-                if (type == "PhidgetRFID" && p is RFID && p.SerialNumber == 0 && Find(serial, typeof(RFID)) == null)
-                    ((RFID)p).Bind(board);
+                if (p is RFID)
+                    ((RFID)p).TryBind(board);
             }
         }
 
