@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using BasicBeans;
 using WComp.BasicBeans;
@@ -48,6 +49,17 @@ public class BasicBeansTests
 		Assert.True(done.WaitOne(2000));
 		Assert.Equal(new object[] { 1, "a" }, got);
 		Assert.NotEqual(Thread.CurrentThread.ManagedThreadId, thread);
+
+		// calls in a row: each thread forwards its own call's arguments
+		List<int> seen = new List<int>();
+		CountdownEvent all = new CountdownEvent(20);
+		threader = new Threader();
+		threader.Out += delegate(object[] o) { lock (seen) seen.Add((int)o[0]); all.Signal(); return null; };
+		for (int i = 0; i < 20; i++)
+			threader.Inp(i);
+		Assert.True(all.Wait(2000));
+		seen.Sort();
+		Assert.Equal(Enumerable.Range(0, 20), seen);
 	}
 
 	[Fact]
@@ -191,6 +203,12 @@ public class BasicBeansTests
 		Thread.Sleep(100);
 		Assert.InRange(seen, 3, 11);
 		Assert.Equal(seen, ticks);
+
+		// a tick handler may stop its own timer
+		ManualResetEvent stopped = new ManualResetEvent(false);
+		timer.TimerTick += delegate { timer.Stop(); stopped.Set(); };
+		timer.Start();
+		Assert.True(stopped.WaitOne(2000));
 	}
 
 	[Fact]

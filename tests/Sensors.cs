@@ -16,6 +16,11 @@ public class SensorsTests : IDisposable
 		File.WriteAllLines(repository, new[]
 		{
 			"Win32_Processor|Name=Test CPU @ 2GHz|CurrentVoltage=12",
+			"Win32_Processor|CurrentVoltage=14",
+			"Win32_PhysicalMemory|Capacity=4294967296",
+			"Win32_PhysicalMemory|Capacity=4294967296",
+			"Win32_DiskDrive|Size=1000204886016|Partitions=2",
+			"Win32_DiskDrive|Size=2000398934016|Partitions=1",
 			"Win32_OperatingSystem|FreePhysicalMemory=123456",
 			"Win32_LogicalDisk|DeviceID=C:|FreeSpace=100",
 			"win32_logicaldisk|DeviceID=D:|FreeSpace=200",
@@ -65,6 +70,9 @@ public class SensorsTests : IDisposable
 		Assert.Equal(expected, returned);
 		Assert.Equal(expected, raised.ToArray());
 		Assert.Equal(new[] { 42, 1 }, process.getAllPID());
+		// two processors, memory modules and disks: the processors' figure is their mean, the others add up
+		object[] figures = { cpu.getCurrentVoltage(), memory.getTotalMemory(), drive.getTotalSizeHardDrive(), drive.getNumberOfPartitions() };
+		Assert.Equal(new object[] { 1.3, 8589934592L, 3000603820032L, 3 }, figures);
 	}
 
 	[Fact]

@@ -133,6 +133,8 @@ public class ServicesTests
 		List<bool> present = new List<bool>();
 		presence.Present += delegate(bool b) { lock (present) present.Add(b); };
 		presence.Interval = 2;
+		// a container sets the properties before it calls Init
+		presence.LastSeen = 0;
 		presence.Init();
 		try
 		{
@@ -165,6 +167,12 @@ public class ServicesTests
 			Thread.Sleep(2000);
 			count.IncomingMeasure("469");
 			Assert.Equal(new[] { 1, 2 }, passages);
+			// a measure after Stop starts counting again
+			count.Stop();
+			count.IncomingMeasure(800);
+			Thread.Sleep(2000);
+			count.IncomingMeasure(800);
+			Assert.Equal(new[] { 1, 2, 3 }, passages);
 		}
 		finally
 		{

@@ -51,7 +51,17 @@ namespace System.Management
 		}
 	}
 
-	public class ManagementObjectSearcher
+	/// <summary>
+	/// The instances a query selects. Nothing to release here.
+	/// </summary>
+	public class ManagementObjectCollection : List<ManagementObject>, IDisposable
+	{
+		public void Dispose()
+		{
+		}
+	}
+
+	public class ManagementObjectSearcher : IDisposable
 	{
 		private static readonly Regex wql = new Regex(
 			@"^\s*SELECT\s+\*\s+FROM\s+(\w+)(?:\s+WHERE\s+(\w+)\s*=\s*'((?:[^'\\]|\\.)*)')?\s*$",
@@ -66,9 +76,9 @@ namespace System.Management
 		/// <summary>
 		/// The instances of the repository that the query selects, in file order.
 		/// </summary>
-		public List<ManagementObject> Get()
+		public ManagementObjectCollection Get()
 		{
-			List<ManagementObject> found = new List<ManagementObject>();
+			ManagementObjectCollection found = new ManagementObjectCollection();
 			string file = Environment.GetEnvironmentVariable("WMI_REPOSITORY");
 			Match m = wql.Match(query.text);
 			if (file == null || !File.Exists(file) || !m.Success)
@@ -92,6 +102,13 @@ namespace System.Management
 				found.Add(mo);
 			}
 			return found;
+		}
+
+		/// <summary>
+		/// Nothing to release here.
+		/// </summary>
+		public void Dispose()
+		{
 		}
 	}
 }

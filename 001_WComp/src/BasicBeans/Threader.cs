@@ -20,24 +20,20 @@ namespace BasicBeans
 		/// </summary>
 		public object Inp(params object[] o)
 		{
-		  // A second call before the thread runs overwrites memo, so both threads may forward the
-		  // later arguments.
-		  memo = o;
-		  
+		  // Each thread is handed its own call's arguments.
 		  Thread t;
-		  t = new Thread(new ThreadStart(start));
-		  t.Start();
+		  t = new Thread(new ParameterizedThreadStart(start));
+		  t.Start(o);
 		  
 		  return new object();
 		}
 		
-		private void start()
+		private void start(object memo)
 		{
 		  if(ap!=null)
-		    ap(memo);
+		    ap((object[])memo);
 		}
 		
-		private object[] memo;
 		private Generic ap;
 		public event Generic Out
 		{

@@ -65,14 +65,16 @@ namespace WComp.BasicBeans
 		}
 
 		/// <summary>
-		/// Waits for the loop thread to end, so a tick already in progress completes first.
+		/// Waits for the loop thread to end, so a tick already in progress completes first. Called
+		/// from a tick handler, on the loop thread itself, it only ends the loop.
 		/// </summary>
 		public void Stop()
 		{
 			if( started )
 			{
 				started = false;
-				t.Join();
+				if( Thread.CurrentThread != t )
+					t.Join();
 			}
 		}
 		

@@ -29,12 +29,16 @@ namespace WComp.BasicBeans
 		}
 
 
+		private Control hookedParent;
+
 		private void ButtonEvents_ParentChanged(object sender, System.EventArgs e)
 		{
+			// The hook moves with the panel: the former parent's handler is removed first.
+			if (hookedParent != null)
+				hookedParent.KeyDown -= new System.Windows.Forms.KeyEventHandler(Parent_KeyDown);
+			hookedParent = Parent;
 			if (Parent != null)
 			{
-				// Each parent change adds a handler and none is removed, so a re-parented panel
-				// keeps listening to earlier parents too.
 				Parent.KeyDown += new System.Windows.Forms.KeyEventHandler(Parent_KeyDown);					
 			}
 		}

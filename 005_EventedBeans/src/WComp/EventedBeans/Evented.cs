@@ -142,9 +142,9 @@ namespace WComp.EventedBeans
 		public Color BorderColor
 		{
 			get { return borderColor; }
-			// Setting the color replaces the pen, so the next Drawing call uses the new border
-			// color.
-			set { borderColor = value; pen = new Pen(borderColor); }
+			// Setting the color replaces the pen, disposing the old one, so the next Drawing call
+			// uses the new border color.
+			set { borderColor = value; pen.Dispose(); pen = new Pen(borderColor); }
 		}
 		
 		/// <summary>
@@ -243,7 +243,8 @@ namespace WComp.EventedBeans
 					// of it) and is given the room that is left, keeping 6 pixels of margin on the
 					// right.
 					Rectangle r = new Rectangle(left+w+12, top+6, width-w-18, height-12);
-					g.DrawString(label, new Font(FontFamily.GenericSansSerif, 8), Brushes.Black, r);
+					using (Font font = new Font(FontFamily.GenericSansSerif, 8))
+						g.DrawString(label, font, Brushes.Black, r);
 				}
 			}
 		}

@@ -35,7 +35,8 @@ namespace WComp.Services {
 		public int LastSeen {
 			get { return last_seen; }
 			// Interrupting cuts the one-second sleep short so the new sighting is checked at once.
-			set { last_seen = value; t.Interrupt(); } 
+			// Before Init there is no checker yet; it reads the value when it starts.
+			set { last_seen = value; if (t != null) t.Interrupt(); } 
 		}
 
 		public int Interval {

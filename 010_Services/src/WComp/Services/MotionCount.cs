@@ -32,19 +32,19 @@ namespace WComp.Services {
       calm = true;
       nbPassages = 0;
       lastMeasure = DateTime.Now;
-
-      // create thread, but only start it on Start()
-      t = new Thread (checkEndOfMotion);
     }
 
     /// <summary>
-    /// Start only once per instance: a Thread object cannot be started again after it has ended, so
-    /// Stop followed by Start throws.
+    /// Each start creates the thread anew, since a Thread object cannot be started again after it
+    /// has ended, so Stop followed by Start counts on. It is a background thread: one never stopped
+    /// does not keep the application from exiting.
     /// </summary>
     public void Start() {
       if (!run) {
         Console.Out.WriteLine("Starting thread {0}", Thread.CurrentThread);
         run = true;
+        t = new Thread (checkEndOfMotion);
+        t.IsBackground = true;
         t.Start();
       }
     }
@@ -80,6 +80,8 @@ namespace WComp.Services {
       }
       /* check for incoming motion */
       if (val - REF_VAL > THRESHOLD || val - REF_VAL < -THRESHOLD) {
+        /* remember last time it was moving, before calm is cleared */
+        lastMeasure = DateTime.Now;
         /* check if we had the time to calm down before */
         if (calm) {
           nbPassages++;
@@ -88,8 +90,6 @@ namespace WComp.Services {
           }
           calm = false;
         }
-        /* remember last time it was moving */
-        lastMeasure = DateTime.Now;
       }
     }
 
@@ -110,8 +110,10 @@ namespace WComp.Services {
         TimeSpan t = DateTime.Now - lastMeasure;
         Console.Out.WriteLine ("nb ms = {0}", GetNbMilliSeconds (t));
         // calm comes back after more than 1100 ms with no obstacle. The check runs every 400 ms,
-        // so the real pause can reach about 1500 ms.
-        if (!calm && GetNbMilliSeconds(t) > CALM_TIME) {
+        // so the real pause can reach about 1500 ms. calm is read before the time of the last
+        // measure, which IncomingMeasure sets first, so calm cleared by a passage comes back only
+        // after that passage's own calm time.
+        if (!calm && GetNbMilliSeconds(DateTime.Now - lastMeasure) > CALM_TIME) {
           Console.Out.WriteLine ("Found time between two passages");
           calm = true;
         }

@@ -47,13 +47,13 @@ namespace WComp.Sensors
 
         /// <summary>
         /// The raw WMI value is divided by ten before it is returned or sent to handlers, so a raw
-        /// 12 becomes 1.2. When several processors are reported, their texts are joined into one
-        /// string before conversion, so two values of "12" become "1212", which converts to 121.2.
+        /// 12 becomes 1.2. When several processors are reported, the mean of their values is
+        /// taken, so 12 and 14 give 1.3; the other numeric figures below do the same.
         /// </summary>
         public double getCurrentVoltage()
         {
-            double currentvoltage = Convert.ToDouble(
-                WMI.GetInstance().execQuery("Win32_Processor", "CurrentVoltage")) / 10.0;
+            double currentvoltage =
+                WMI.GetInstance().execQueryMean("Win32_Processor", "CurrentVoltage") / 10.0;
             
             //Fire event
             if (CurrentVoltage_ != null)
@@ -141,7 +141,7 @@ namespace WComp.Sensors
 		public int getMaxClockSpeed()
 		{
 			int maxclockspeed = Convert.ToInt32(
-				WMI.GetInstance().execQuery("Win32_Processor", "MaxClockSpeed"));
+				WMI.GetInstance().execQueryMean("Win32_Processor", "MaxClockSpeed"));
 
             //Fire event
             if (MaxClockSpeed_ != null)
@@ -185,7 +185,7 @@ namespace WComp.Sensors
 		public int getCurrentClockSpeed()
 		{
 			int currentclockspeed = Convert.ToInt32(
-				WMI.GetInstance().execQuery("Win32_Processor", "CurrentClockSpeed"));
+				WMI.GetInstance().execQueryMean("Win32_Processor", "CurrentClockSpeed"));
             //Fire event
             if (CurrentClockSpeed_ != null)
             {
@@ -222,13 +222,13 @@ namespace WComp.Sensors
         }
         
         /// <summary>
-        /// Load is read fresh on each call. An empty property also reads as 0 through the "0"
-        /// fallback in execQuery.
+        /// Load is read fresh on each call. An empty property also reads as 0, as execQueryMean
+        /// leaves it out.
         /// </summary>
         public int getLoadPercentage()
 		{
 			int loadpercentage = Convert.ToInt32(
-				WMI.GetInstance().execQuery("Win32_Processor", "LoadPercentage"));
+				WMI.GetInstance().execQueryMean("Win32_Processor", "LoadPercentage"));
             //Fire event
             if (LoadPercentage_ != null)
             {

@@ -181,13 +181,12 @@ namespace WComp.Sensors
         }
 
         /// <summary>
-        /// When several disks exist, their size strings are concatenated before conversion. The
-        /// result is then not a sum, and it can exceed the long range and throw.
+        /// When several disks exist, their sizes are added.
         /// </summary>
         public long getTotalSizeHardDrive()
         {
-            long totalsize = Convert.ToInt64(
-                WMI.GetInstance().execQuery("Win32_DiskDrive", "Size"));
+            long totalsize =
+                WMI.GetInstance().execQuerySum("Win32_DiskDrive", "Size");
 
             //Fire event
             if (TotalSize != null)
@@ -201,7 +200,7 @@ namespace WComp.Sensors
         public int getNumberOfPartitions()
         {
             int numberofpartitions = Convert.ToInt32(
-                WMI.GetInstance().execQuery("Win32_DiskDrive", "Partitions"));
+                WMI.GetInstance().execQuerySum("Win32_DiskDrive", "Partitions"));
 
             //Fire event
             if (NumberPartitions != null)

@@ -80,14 +80,12 @@ namespace WComp.Sensors
         }
 
         /// <summary>
-        /// Capacity exists per module. With several modules the strings are joined, not added, so
-        /// two "4" values would give 44 rather than 8. Large joined values can overflow long and
-        /// throw.
+        /// Capacity exists per module, so the capacities of all modules are added.
         /// </summary>
         public long getTotalMemory()
         {
-            long totalmemory = Convert.ToInt64(
-                WMI.GetInstance().execQuery("Win32_PhysicalMemory", "Capacity"));
+            long totalmemory =
+                WMI.GetInstance().execQuerySum("Win32_PhysicalMemory", "Capacity");
 
             //Fire event
             if (TotalMemory_ != null)

@@ -103,6 +103,42 @@ namespace WComp.Sensors
 		}
 
 		/// <summary>
+		/// Adds the values of every instance, for figures that add up over instances (sizes,
+		/// counts). Empty values are left out, so no value gives 0.
+		/// </summary>
+		public long execQuerySum(string tag, string titre)
+		{
+			long sum = 0;
+			foreach (string info in execQueryArray(tag, titre))
+			{
+				if (info != "")
+				{
+					sum += Convert.ToInt64(info);
+				}
+			}
+			return sum;
+		}
+
+		/// <summary>
+		/// The mean of the values of every instance, for figures that each instance has for itself
+		/// (a processor's voltage, clock or load). Empty values are left out; no value gives 0.
+		/// </summary>
+		public double execQueryMean(string tag, string titre)
+		{
+			double sum = 0;
+			int count = 0;
+			foreach (string info in execQueryArray(tag, titre))
+			{
+				if (info != "")
+				{
+					sum += Convert.ToDouble(info);
+					count++;
+				}
+			}
+			return count == 0 ? 0 : sum / count;
+		}
+
+		/// <summary>
 		/// The tag is placed straight after FROM and may carry a WHERE clause. On a query error a
 		/// message box is shown and the values collected so far are returned, never null.
 		/// </summary>
@@ -113,9 +149,12 @@ namespace WComp.Sensors
 			ManagementObjectSearcher searcher = new ManagementObjectSearcher(scope, query);
 			try
 			{
-				foreach (ManagementObject mo in searcher.Get())
+				using (ManagementObjectCollection results = searcher.Get())
 				{
-					values.Add(Convert.ToString(mo[titre]));
+					foreach (ManagementObject mo in results)
+					{
+						values.Add(Convert.ToString(mo[titre]));
+					}
 				}
 			}
 			catch(Exception e)
@@ -123,6 +162,10 @@ namespace WComp.Sensors
 				MessageBox.Show("Error : ManagementObject",
 					e.Message, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				return values;
+			}
+			finally
+			{
+				searcher.Dispose();
 			}
 
 			return values;

@@ -74,13 +74,15 @@ namespace WComp.Services
       {}
     }
 
+    /// <summary>
+    /// A failed write closes the page, and its exception reaches createSMIL, which then raises no
+    /// FileChanged.
+    /// </summary>
     private void new_smil(int  i, string[] list_doc){
-      try
+      // The page number is the even array index, not the pair number: pairs 0,1,2 give pres0,
+      // pres2, pres4.
+      using(XmlTextWriter file=new XmlTextWriter(path + smil_file + i+".smi",null))
       { 
-        // The page number is the even array index, not the pair number: pairs 0,1,2 give pres0,
-        // pres2, pres4.
-        XmlTextWriter file=new XmlTextWriter(path + smil_file + i+".smi",null);
-
         write_entete(file,list_doc.Length/2);
 
         write_body_begin(file);
@@ -91,8 +93,6 @@ namespace WComp.Services
 
         write_endfile(file);
       }
-      catch(Exception)
-      {}
     }
 
     private void write_entete(XmlTextWriter file,int nb_menu){
