@@ -28,22 +28,22 @@ namespace BasicBeans
 		  return new object();
 		}
 		
-		private void start(object memo)
+		private void start(object args)
 		{
-		  if(ap!=null)
-		    ap((object[])memo);
+		  if(onOutEvent!=null)
+		    onOutEvent((object[])args);
 		}
 		
-		private Generic ap;
+		private Generic onOutEvent;
 		public event Generic Out
 		{
 			add
 			{
-				ap += value;
+				onOutEvent += value;
 			}
 			remove
 			{
-				ap -= value;
+				onOutEvent -= value;
 			}
 		}
 

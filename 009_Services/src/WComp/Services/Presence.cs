@@ -62,8 +62,8 @@ namespace WComp.Services {
 				}
 				catch (ThreadInterruptedException) {}
 				// Seconds since the Unix epoch in UTC; LastSeen must use the same scale.
-				TimeSpan t = (DateTime.UtcNow - new DateTime(1970,1,1));
-				now = (int)t.TotalSeconds;
+				TimeSpan ts = DateTime.UtcNow - new DateTime(1970,1,1);
+				now = (int)ts.TotalSeconds;
 				// With interval 30 and last_seen 100, absence is signalled from now 130.
 				if (present && (now-last_seen)>=interval) {
 					FirePresentEvent(false);

@@ -107,8 +107,8 @@ namespace WComp.Services {
         }
 
         /* check if its not moving anymore */
-        TimeSpan t = DateTime.Now - lastMeasure;
-        Console.Out.WriteLine ("nb ms = {0}", GetNbMilliSeconds (t));
+        TimeSpan ts = DateTime.Now - lastMeasure;
+        Console.Out.WriteLine ("nb ms = {0}", GetNbMilliSeconds (ts));
         // calm comes back after more than 1100 ms with no obstacle. The check runs every 400 ms,
         // so the real pause can reach about 1500 ms. calm is read before the time of the last
         // measure, which IncomingMeasure sets first, so calm cleared by a passage comes back only

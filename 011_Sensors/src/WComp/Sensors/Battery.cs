@@ -16,7 +16,7 @@ namespace WComp.Sensors
         #region EstimatedRunTime
         public delegate void EstimatedRuntimeEventHandler(int val);
 
-        private EstimatedRuntimeEventHandler EstimatedRuntime;
+        private EstimatedRuntimeEventHandler EstimatedRunTime_;
 
         /// <summary>
         /// Subscribers are added and removed under a lock on this object, so concurrent add and
@@ -28,14 +28,14 @@ namespace WComp.Sensors
             {
                 lock (this)
                 {
-                    this.EstimatedRuntime += value;
+                    this.EstimatedRunTime_ += value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    this.EstimatedRuntime -= value;
+                    this.EstimatedRunTime_ -= value;
                 }
             }
         }
@@ -52,9 +52,9 @@ namespace WComp.Sensors
                 Convert.ToInt32(WMI.GetInstance().execQuery("Win32_Battery", "EstimatedRunTime"));
 
             //Fire event
-            if (EstimatedRuntime != null)
+            if (EstimatedRunTime_ != null)
             {
-                EstimatedRuntime(estimatedruntime);
+                EstimatedRunTime_(estimatedruntime);
             }
 
             return estimatedruntime;

@@ -245,7 +245,7 @@ namespace WComp.Services
 
     # endregion methodes private
 
-    # region Subetypes
+    # region delegates
     
     public delegate void SmilValueEventHandler(string smil_file);
 
