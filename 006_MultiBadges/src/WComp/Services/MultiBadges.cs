@@ -160,10 +160,10 @@ namespace WComp.Services
 				int curTime = (int)ts.TotalSeconds;
 				bool changed = false;
 				
-				for(int i=1; i<256; i++ )
+				for(int i=1; i<badge.Length; i++ )
 				{
 					//on retire si le temps est écoulé et si l'id n'a pas été déjà retiré
-					if ( (( badge[i] )) && (( (curTime - last_seen[i]) > interval )) )
+					if ( badge[i] && (curTime - last_seen[i]) > interval )
 					{
 						badge[i]=false; 
 						removeIdTime(i);
@@ -171,7 +171,7 @@ namespace WComp.Services
 					}
 					//on ajoute une id si le temps n'est pas écoulé et 
 					//si l'id n'a pas déjà été ajouté
-					else if ( (!(badge[i])) && (!((curTime - last_seen[i]) > interval)))
+					else if ( !badge[i] && !((curTime - last_seen[i]) > interval) )
 					{
 						badge[i]=true; 
 						addIdTime(i);
