@@ -108,31 +108,25 @@ namespace WComp.Devices
 
 		public void GetPitch()
 		{
-			int val;
 			// Reads the sensor only when a handler is attached, so with no subscriber the native
 			// call is skipped entirely.
 			if (myPitch!=null) 
 			{
-				val=pitch();
-				myPitch(val);
+				myPitch(pitch());
 			}
 		}
 		public void GetYaw()
 		{
-			int val;
 			if (myYaw!=null) 
 			{
-				val=yaw();
-				myYaw(val);
+				myYaw(yaw());
 			}
 		}
 		public void GetRoll()
 		{
-			int val;
 			if (myRoll!=null) 
 			{
-				val=roll();
-				myRoll(val);
+				myRoll(roll());
 			}
 		}
 

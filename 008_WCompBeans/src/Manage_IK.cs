@@ -85,7 +85,7 @@ namespace WComp.Beans
                 if (phidget_serial == 0 || e.Device.SerialNumber == phidget_serial)
                 {
                     // Opening by serial ties this object to the board that just attached.
-                    p.open((int)e.Device.SerialNumber);
+                    p.open(e.Device.SerialNumber);
                 }
                 interfacekits.Add(p);
             }
@@ -96,7 +96,7 @@ namespace WComp.Beans
             // Checked again because the serial filter may change after boards have been opened.
             if (phidget_serial == 0 || ((Phidget)sender).SerialNumber == phidget_serial)
             {
-                FireIntEvent(e.Value, e.Index, (int)((Phidget)sender).SerialNumber);
+                FireIntEvent(e.Value, e.Index, ((Phidget)sender).SerialNumber);
             }
         }
     }

@@ -76,8 +76,7 @@ namespace WComp.Beans
 
         void rfid_Tag(object sender, TagEventArgs e)
         {
-            RFID attachedRFID = (RFID)sender;
-            attachedRFID.LED = true;
+            ((RFID)sender).LED = true;
             if (NewTag != null)
             {
                 NewTag(e.Tag);
@@ -86,10 +85,9 @@ namespace WComp.Beans
 
         void rfid_TagLost(object sender, TagEventArgs e)
         {
-            RFID attachedRFID = (RFID)sender;
             // A lost tag is reported as an empty string, so listeners must treat "" as "no tag
             // present".
-            attachedRFID.LED = false;
+            ((RFID)sender).LED = false;
             if (NewTag != null)
             {
                 NewTag("");
@@ -98,9 +96,8 @@ namespace WComp.Beans
 
         void rfid_Attach(object sender, Phidgets.Events.AttachEventArgs e)
         {
-            RFID attached = (RFID)e.Device;
             // The antenna is switched on only once the reader has attached.
-            attached.Antenna = true;
+            ((RFID)e.Device).Antenna = true;
         }
     }
 }

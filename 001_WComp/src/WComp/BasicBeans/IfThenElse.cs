@@ -58,18 +58,14 @@ namespace WComp.BasicBeans
 		
     private void FireThenEvent()
 		{
-		 EventArgs ars = new EventArgs();
-		 
-		 if(!(ThenEvent==null))
-		   ThenEvent(this, ars);
+		 if(ThenEvent!=null)
+		   ThenEvent(this, new EventArgs());
 		}
 		
 		private void FireElseEvent()
 		{
-		 EventArgs ars = new EventArgs();
-		 
-		 if(!(ElseEvent==null))
-		   ElseEvent(this, ars);
+		 if(ElseEvent!=null)
+		   ElseEvent(this, new EventArgs());
 		}
 
 		private void FireIntThenEvent (int i)

@@ -126,7 +126,7 @@ namespace WComp.BasicBeans
 		  set 
 		  {
 		    float_val = value;
-		    FireFloatValue((float)(float_val*float_mult));
+		    FireFloatValue(float_val*float_mult);
 		  }
 		}
 
@@ -136,7 +136,7 @@ namespace WComp.BasicBeans
 		  set 
 		  {
 		    float_mult = value;
-		    FireFloatValue((float)(float_val*float_mult));
+		    FireFloatValue(float_val*float_mult);
 		  }
 		}
 

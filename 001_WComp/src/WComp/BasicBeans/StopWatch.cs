@@ -16,7 +16,7 @@ namespace WComp.BasicBeans
         /// </summary>
         public void StartMeasure()
         {
-            watch = new System.Diagnostics.Stopwatch();
+            watch = new Stopwatch();
             startCount++;
             watch.Start();
 
@@ -35,7 +35,7 @@ namespace WComp.BasicBeans
                 
                 // The second figure uses raw ticks over Stopwatch.Frequency, giving milliseconds
                 // with a fractional part.
-                Console.Error.WriteLine("EXECUTION TIME STOPWATCH_PVE: {0}\t{1}", watch.ElapsedMilliseconds, (((double)watch.ElapsedTicks) / (double)Stopwatch.Frequency)*1000.0 );
+                Console.Error.WriteLine("EXECUTION TIME STOPWATCH_PVE: {0}\t{1}", watch.ElapsedMilliseconds, (double)watch.ElapsedTicks / Stopwatch.Frequency * 1000.0 );
 
                 // Clearing the watch makes a second stop without a start do nothing.
                 watch = null;
