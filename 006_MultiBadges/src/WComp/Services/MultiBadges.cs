@@ -67,10 +67,10 @@ namespace WComp.Services
         {
 			if(!thread_launched)
 			{
+				thread_launched = true;
 				//Lancement du thread qui vérifie présence
 				t= new Thread(new ThreadStart(checkPresent));
 				t.Start();
-				thread_launched = true;
 			}
 		}
 
@@ -78,12 +78,11 @@ namespace WComp.Services
 		{
 			if(thread_launched)
 			{
-				t.Interrupt();
-				// Interrupt wakes the thread if it is sleeping, then Abort ends its loop and Join
-				// waits before the arrays are reset.
-				t.Abort();
-				t.Join();
 				thread_launched = false;
+				t.Interrupt();
+				// Interrupt wakes the thread if it is sleeping, so its loop sees thread_launched
+				// cleared and ends, and Join waits before the arrays are reset.
+				t.Join();
 				posLastIdTime=0;
 				data.Clear();
 				tmpAff=null;
@@ -148,7 +147,7 @@ namespace WComp.Services
         {
             // Listeners start in the "nobody present" state before the first scan.
             FirePresentEvent(false);
-            while (Thread.CurrentThread.IsAlive)
+            while (thread_launched && Thread.CurrentThread.IsAlive)
             {
                 try
                 {

@@ -9,6 +9,7 @@ namespace WComp.Services {
 	[BeanAttribute(Category = "Services")]
 	public class Presence: EventedDrawable {
 		private Thread t;
+		private bool run;
 		private bool present;
 		private int last_seen;
 		private int interval;
@@ -22,13 +23,14 @@ namespace WComp.Services {
 		}
 
 		public void Init() {
+			run = true;
 			t = new Thread(new ThreadStart(checkPresent));
 			t.Start();
 		}
 
 		public void UnInit() {
+			run = false;
 			t.Interrupt();
-			t.Abort();
 			t.Join();
 		}
 
@@ -56,7 +58,7 @@ namespace WComp.Services {
 		/// Fires the event only on a change of state, so the handler sees alternating values.
 		/// </summary>
 		private void checkPresent() {
-			while (Thread.CurrentThread.IsAlive) {
+			while (run && Thread.CurrentThread.IsAlive) {
 				try {
 					Thread.Sleep(1000);
 				}
